@@ -1,0 +1,60 @@
+using System;
+using Shuttle.Auditing.DataAccess;
+using Shuttle.Auditing.Messages;
+using Shuttle.Core.Data;
+
+namespace Shuttle.Auditing
+{
+    /// <summary>
+    /// Builds insert queries for one named data item of an audited message; the typed variants
+    /// differ only in GenericType and the raw column filled.
+    /// </summary>
+    public class MessageAuditItemTableAccess
+    {
+        private const string TableName = "MessageAuditItem";
+
+        /// <summary>
+        /// A null RawValue is stored as an empty string rather than null.
+        /// </summary>
+        public static IQuery AddString(Guid monitorId, MessageAuditItem item)
+        {
+            return
+                Add(monitorId, item)
+                    .Add(MessageAuditItemColumns.GenericType).WithValue("string")
+                    .Add(MessageAuditItemColumns.RawString).WithValue(item.RawValue == null ? string.Empty : item.RawValue.ToString())
+                    .Into(TableName);
+        }
+
+        public static IQuery AddNumeric(Guid monitorId, MessageAuditItem item, decimal value)
+        {
+            return
+                Add(monitorId, item)
+                    .Add(MessageAuditItemColumns.GenericType).WithValue("numeric")
+                    .Add(MessageAuditItemColumns.RawNumeric).WithValue(value)
+                    .Into(TableName);
+        }
+
+        public static IQuery AddDateTime(Guid monitorId, MessageAuditItem item, DateTime value)
+        {
+            return
+                Add(monitorId, item)
+                    .Add(MessageAuditItemColumns.GenericType).WithValue("datetime")
+                    .Add(MessageAuditItemColumns.RawDateTime).WithValue(value)
+                    .Into(TableName);
+        }
+
+        /// <summary>
+        /// Columns common to every item type; monitorId becomes MessageAuditId, tying the item to
+        /// its MessageAudit row.
+        /// </summary>
+        private static IInsertBuilder Add(Guid monitorId, MessageAuditItem item)
+        {
+            return
+                InsertBuilder.Insert()
+                    .Add(MessageAuditItemColumns.MessageAuditId).WithValue(monitorId)
+                    .Add(MessageAuditItemColumns.Name).WithValue(item.Name)
+                    .Add(MessageAuditItemColumns.TypeCode).WithValue(item.TypeCode)
+                    .Add(MessageAuditItemColumns.Value).WithValue(item.Value);
+        }
+    }
+}
