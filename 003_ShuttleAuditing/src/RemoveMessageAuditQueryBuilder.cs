@@ -156,11 +156,11 @@ namespace Shuttle.Auditing
                 {
                     return "<";
                 }
-                case AuditDataSearchOperator.GreaterThanEqual:
+                case AuditDataSearchOperator.GreaterThanOrEqual:
                 {
                     return ">=";
                 }
-                case AuditDataSearchOperator.LessThanEqual:
+                case AuditDataSearchOperator.LessThanOrEqual:
                 {
                     return "<=";
                 }
@@ -239,7 +239,7 @@ namespace Shuttle.Auditing
                                 criteria.Name,
                                 criteria.SearchField,
                                 criteria.SearchOperator,
-                                "Equal,GreaterThan,LessThan,GreaterThanEqual,LessThanEqual"));
+                                "Equal,GreaterThan,LessThan,GreaterThanOrEqual,LessThanOrEqual"));
                     }
 
                     break;
