@@ -36,7 +36,7 @@ namespace CompressCSS {
                                 // and keeps only its file name, so any subfolders in it are
                                 // dropped.
                                 if (filePath.StartsWith (@".\")) {
-                                    combinePath = Path.Combine(root, Path.GetFileName(filePath));
+                                    combinePath = Path.Combine(root, Path.GetFileName(filePath.Replace('\\', Path.DirectorySeparatorChar)));
                                 
                                 }
                                 else if (Path.IsPathRooted(filePath)) {

@@ -43,7 +43,9 @@ namespace CompressJavascript {
                 }
                 catch (Exception e) {
                     logger.Log("EXCEPTION: {0}", e.Message);
-                    // Ends the process on the first file that fails to minify.
+                    // Ends the process on the first file that fails to minify; Exit skips the
+                    // using block, so the log is closed here first.
+                    logger.Dispose();
                     Environment.Exit(1);
                 }
             }
