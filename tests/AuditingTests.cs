@@ -47,8 +47,8 @@ namespace Tests
             Assert.Equal(Delete +
                          "where me.CorrelationId = @CorrelationId and me.AuditDate < @AuditDateBefore " +
                          "and me.AuditDate > @AuditDateAfter and me.MessageType like @MessageType " +
-                         "and (ed.Name = @Name0 and ed.RawNumeric >= @RawNumeric0) " +
-                         "and (ed.Name = @Name1 and ed.RawDateTime <= @RawDateTime1) ",
+                         "and exists (select null from MessageAuditItem ed0 where ed0.MessageAuditId = me.Id and ed0.Name = @Name0 and ed0.RawNumeric >= @RawNumeric0) " +
+                         "and exists (select null from MessageAuditItem ed1 where ed1.MessageAuditId = me.Id and ed1.Name = @Name1 and ed1.RawDateTime <= @RawDateTime1) ",
                 query.CommandText);
             Assert.Equal(
                 Regex.Matches(query.CommandText, @"@(\w+)").Select(match => match.Groups[1].Value).OrderBy(name => name),
@@ -123,14 +123,16 @@ namespace Tests
             audit.AddItem("Missing", null);
             audit.AddItem("Ids", new List<int> { 7, 8 });
             audit.AddItem("Long", new string('x', 200));
+            audit.AddItem("Notes", new object[] { null });
 
-            Assert.Equal(new[] { "Missing", "Ids-1", "Ids-2", "IdsCount", "Long" }, audit.Items.Select(item => item.Name));
+            Assert.Equal(new[] { "Missing", "Ids-1", "Ids-2", "IdsCount", "Long", "Notes-1", "NotesCount" }, audit.Items.Select(item => item.Name));
             Assert.Equal(TypeCode.Empty, audit.Items[0].TypeCode);
             Assert.Equal(string.Empty, audit.Items[0].Value);
             Assert.Equal("8", audit.Items[2].Value);
             Assert.Equal(2, audit.Items[3].RawValue);
             Assert.Equal(new string('x', 127) + "...", audit.Items[4].Value);
             Assert.Equal(200, ((string)audit.Items[4].RawValue).Length);
+            Assert.Equal(TypeCode.Empty, audit.Items[5].TypeCode);
         }
 
         [Fact]

@@ -56,8 +56,10 @@ namespace Shuttle.Auditing
                 // column.
                 ValidateOperator(criteria);
 
+                // Each criterion tests an item row of its own, so criteria that name different
+                // items can all hold for one audit.
                 And(where,
-                    string.Format("(ed.{0} = @{0}{1} and ed.{2} {3} @{2}{1}) ",
+                    string.Format("exists (select null from MessageAuditItem ed{1} where ed{1}.MessageAuditId = me.Id and ed{1}.{0} = @{0}{1} and ed{1}.{2} {3} @{2}{1}) ",
                         "Name",
                         index++,
                         SearchColumnName(criteria),

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using Shuttle.Core.Infrastructure;
 using Shuttle.ESB.Core;
 
@@ -40,10 +41,10 @@ namespace Shuttle.Auditing.Messages
                 };
 
             @event.AddItem("Source", ex.Source);
-            // TargetSite is null for an exception that was never thrown, so this line needs a
-            // thrown exception.
-            @event.AddItem("Class", ex.TargetSite.DeclaringType.ToString());
-            @event.AddItem("Method", ex.TargetSite.ToString());
+            // TargetSite is null for an exception that was never thrown; Class and Method are
+            // then kept as null values.
+            @event.AddItem("Class", ex.TargetSite?.DeclaringType?.ToString());
+            @event.AddItem("Method", ex.TargetSite?.ToString());
             @event.AddItem("Type", ex.GetType().FullName);
             @event.AddItem("Message", ex.Message);
             @event.AddItem("StackTrace", ex.StackTrace);
@@ -66,9 +67,8 @@ namespace Shuttle.Auditing.Messages
         {
             Guard.AgainstNull(source, "source");
 
-            // Frame 1 is the caller of this method; when called through the shorter overloads it
-            // is one of those overloads, not the user code.
-            var stackFrame = new StackTrace().GetFrame(1);
+            // The first frame outside this class is the caller, past the shorter overloads.
+            var stackFrame = new StackTrace().GetFrames().First(frame => frame.GetMethod().DeclaringType != typeof(MessageAudit));
 
             var @event = new MessageAudit
                 {

@@ -54,9 +54,9 @@ namespace Shuttle.Auditing.Messages
 
                 foreach (var valueItem in (IEnumerable)value)
                 {
-                    // Nested elements recurse without a null check, so a null element makes
-                    // GetType throw.
-                    AddItemRecursively(@event, string.Format("{0}-{1}", name, ++count), valueItem);
+                    // Nested elements go through AddItem, so a null element is kept as a null value
+                    // is.
+                    @event.AddItem(string.Format("{0}-{1}", name, ++count), valueItem);
                 }
 
                 @event.Items.Add(new MessageAuditItem
