@@ -16,42 +16,42 @@ namespace Shuttle.Auditing
         /// <summary>
         /// A null RawValue is stored as an empty string rather than null.
         /// </summary>
-        public static IQuery AddString(Guid monitorId, MessageAuditItem item)
+        public static IQuery AddString(Guid messageAuditId, MessageAuditItem item)
         {
             return
-                Add(monitorId, item)
+                Add(messageAuditId, item)
                     .Add(MessageAuditItemColumns.GenericType).WithValue("string")
                     .Add(MessageAuditItemColumns.RawString).WithValue(item.RawValue == null ? string.Empty : item.RawValue.ToString())
                     .Into(TableName);
         }
 
-        public static IQuery AddNumeric(Guid monitorId, MessageAuditItem item, decimal value)
+        public static IQuery AddNumeric(Guid messageAuditId, MessageAuditItem item, decimal value)
         {
             return
-                Add(monitorId, item)
+                Add(messageAuditId, item)
                     .Add(MessageAuditItemColumns.GenericType).WithValue("numeric")
                     .Add(MessageAuditItemColumns.RawNumeric).WithValue(value)
                     .Into(TableName);
         }
 
-        public static IQuery AddDateTime(Guid monitorId, MessageAuditItem item, DateTime value)
+        public static IQuery AddDateTime(Guid messageAuditId, MessageAuditItem item, DateTime value)
         {
             return
-                Add(monitorId, item)
+                Add(messageAuditId, item)
                     .Add(MessageAuditItemColumns.GenericType).WithValue("datetime")
                     .Add(MessageAuditItemColumns.RawDateTime).WithValue(value)
                     .Into(TableName);
         }
 
         /// <summary>
-        /// Columns common to every item type; monitorId becomes MessageAuditId, tying the item to
+        /// Columns common to every item type; messageAuditId ties the item to
         /// its MessageAudit row.
         /// </summary>
-        private static IInsertBuilder Add(Guid monitorId, MessageAuditItem item)
+        private static IInsertBuilder Add(Guid messageAuditId, MessageAuditItem item)
         {
             return
                 InsertBuilder.Insert()
-                    .Add(MessageAuditItemColumns.MessageAuditId).WithValue(monitorId)
+                    .Add(MessageAuditItemColumns.MessageAuditId).WithValue(messageAuditId)
                     .Add(MessageAuditItemColumns.Name).WithValue(item.Name)
                     .Add(MessageAuditItemColumns.TypeCode).WithValue(item.TypeCode)
                     .Add(MessageAuditItemColumns.Value).WithValue(item.Value);
