@@ -53,8 +53,7 @@ namespace CompressJavascript {
             // recurse folders.
             var folders = Directory.GetDirectories(folder);
             for (var i = 0; i < folders.Length; i++) {
-                var subFolder = folders[i];
-                CompressFolderJavascript(subFolder);
+                CompressFolderJavascript(folders[i]);
             }
         }
 
@@ -103,8 +102,7 @@ namespace CompressJavascript {
             // recurse folders.
             var folders = Directory.GetDirectories(folder);
             for (var i = 0; i < folders.Length; i++) {
-                var subFolder = folders[i];
-                CombineFolderJavascript(subFolder);
+                CombineFolderJavascript(folders[i]);
             }
         }
     }
